@@ -67,6 +67,7 @@ public class MenuController : MonoBehaviour
     public void ResumeGame()
     {
         goToStartMenu.SetActive(false);
+        isPaused.SetActive(false);
         gameStarted = true;
     }
 
@@ -84,6 +85,7 @@ public class MenuController : MonoBehaviour
     public void BackToStart()
     {
         goToStartMenu.SetActive(false);
+        isPaused.SetActive(false);
         gameModeMenu.SetActive(false);
 
         howToPlayText.SetActive(false);
