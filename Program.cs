@@ -44,14 +44,15 @@ public static class Program
                 Input.axes[parts[0]] = value;
                 break;
             case "click":
-                var button = Engine.scene.FirstOrDefault(g => g.name == rest && g.activeInHierarchy && g.GetComponent<Button>() != null);
+                var button = Engine.scene.Where(g => g.name == rest && g.activeInHierarchy)
+                    .Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
                 if (button == null)
                 {
                     Console.WriteLine($"no button \"{rest}\" on screen");
                 }
                 else
                 {
-                    button.GetComponent<Button>().onClick();
+                    button.onClick();
                 }
                 break;
             case "show":

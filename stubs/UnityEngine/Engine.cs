@@ -50,12 +50,9 @@ namespace UnityEngine
                 Call(script, "Start");
             }
             Rigidbody2D.Step(scene.Where(g => g.activeInHierarchy).ToList());
-            foreach (var script in Scripts().Where(s => s.started))
+            foreach (var script in Scripts().Where(s => s.started && s.gameObject.activeInHierarchy))
             {
-                if (script.gameObject.activeInHierarchy)
-                {
-                    Call(script, "Update");
-                }
+                Call(script, "Update");
             }
             foreach (var routine in routines.ToList().Where(r => r.dueFrame <= frame))
             {

@@ -51,13 +51,14 @@ namespace UnityEngine
                 body.transform.position = new Vector3(position.x + body.velocity.x * dt, position.y + body.velocity.y * dt, 0);
             }
 
-            var colliders = active.Select(g => g.GetComponent<Collider2D>()).Where(c => c != null).ToList();
+            var colliders = active.Where(g => g.GetComponent<Collider2D>() != null)
+                .Select(g => (box: g.GetComponent<Collider2D>(), body: g.GetComponent<Rigidbody2D>())).ToList();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    var bodies = new[] { a.GetComponent<Rigidbody2D>(), b.GetComponent<Rigidbody2D>() }.Where(r => r != null).ToList();
+                    Collider2D a = colliders[i].box, b = colliders[j].box;
+                    var bodies = new[] { colliders[i].body, colliders[j].body }.Where(r => r != null).ToList();
                     if (bodies.Count == 0)
                     {
                         continue;
