@@ -126,6 +126,8 @@ public class GameController : MonoBehaviour
                 gameModeType.gameStarted = false;
                 gameModeType.isPaused.SetActive(false);
                 gameModeType.goToStartMenu.SetActive(true);
+                gameModeType.allowPausing = false;
+                escapeMenu = false;
             }
         }
         else if (p2ScoreCount == 5)
@@ -141,6 +143,8 @@ public class GameController : MonoBehaviour
                 StartCoroutine(music.PlayerWinFinished());
                 gameModeType.isPaused.SetActive(false);
                 gameModeType.goToStartMenu.SetActive(true);
+                gameModeType.allowPausing = false;
+                escapeMenu = false;
             } 
         }
     }

@@ -313,6 +313,10 @@ public class GameTests
         Assert.False(music.isPlaying);
         Play("wait 0.1");
         Assert.True(music.isPlaying);
+        Play("press Escape", "wait 0.1", "press Escape", "wait 0.1");
+        Assert.False(Menu.gameStarted);
+        Assert.Null(Find("Paused"));
+        Assert.NotNull(Find("Main Menu"));
         Play("click Main Menu");
         Assert.Null(Find("Red Wins"));
         Assert.Equal(0, Game.p1ScoreCount);
@@ -325,6 +329,15 @@ public class GameTests
         Assert.NotNull(Find("Blue Wins"));
         Assert.Null(Find("Red Wins"));
         Assert.True(Of<AudioSource>("GameController").isPlaying);
+
+        // A match won while paused can't be resumed either.
+        Game.scoreReset = 4;
+        Play("click Main Menu", "click Play", "click Level 1", "click Normal", "wait 4.1");
+        Play("wait 0.1", "press Space", "wait 0.1", "press Escape");
+        Until(() => Find("Red Wins") != null);
+        Play("press Escape", "wait 0.1");
+        Assert.False(Menu.gameStarted);
+        Assert.NotNull(Find("Main Menu"));
     }
 
     [Fact]
