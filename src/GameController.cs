@@ -15,7 +15,7 @@ public class GameController : MonoBehaviour
     public bool winAudioPlayed;
     public bool escapeMenu;
     public GameController instance;
-    private MenuController gameModeType;
+    private MenuController menu;
     private MusicScript music;
     private Player1Controller redTank;
     private Player2Controller blueTank;
@@ -59,7 +59,7 @@ public class GameController : MonoBehaviour
         this.blueTank = blueTank.GetComponent<Player2Controller>();
 
         GameObject menu = GameObject.Find("MenuController");
-        this.gameModeType = menu.GetComponent<MenuController>();
+        this.menu = menu.GetComponent<MenuController>();
 
         GameObject music = GameObject.Find("MusicController");
         this.music = music.GetComponent<MusicScript>();
@@ -72,7 +72,7 @@ public class GameController : MonoBehaviour
     {
         // Modes are 0 (none chosen), 1 normal, 2 guided, 3 bouncy; any other value leaves the
         // previous label on screen.
-        var tankGameMode = gameModeType.tankGameMode;
+        var tankGameMode = menu.tankGameMode;
         p1Score.text = p1ScoreCount.ToString();
         p2Score.text = p2ScoreCount.ToString();
 
@@ -96,14 +96,14 @@ public class GameController : MonoBehaviour
 
         // Pausing is only offered after the countdown has enabled allowPausing, but resuming is
         // allowed whenever the pause flag is set.
-        if (Input.GetKeyDown(KeyCode.Escape) && !escapeMenu && gameModeType.allowPausing)
+        if (Input.GetKeyDown(KeyCode.Escape) && !escapeMenu && menu.allowPausing)
         {
-            gameModeType.CancelGame();
+            menu.CancelGame();
             escapeMenu = true;
         }
         else if (Input.GetKeyDown(KeyCode.Escape) && escapeMenu)
         {
-            gameModeType.ResumeGame();
+            menu.ResumeGame();
             escapeMenu = false;
         }
 
@@ -123,10 +123,10 @@ public class GameController : MonoBehaviour
                 StartCoroutine(music.PlayerWinFinished());
                 winAudioPlayed = true;
                 redWin.SetActive(true);
-                gameModeType.gameStarted = false;
-                gameModeType.isPaused.SetActive(false);
-                gameModeType.goToStartMenu.SetActive(true);
-                gameModeType.allowPausing = false;
+                menu.gameStarted = false;
+                menu.isPaused.SetActive(false);
+                menu.goToStartMenu.SetActive(true);
+                menu.allowPausing = false;
                 escapeMenu = false;
             }
         }
@@ -139,11 +139,11 @@ public class GameController : MonoBehaviour
                 winAudio.Play();
                 winAudioPlayed = true;
                 blueWin.SetActive(true);
-                gameModeType.gameStarted = false;
+                menu.gameStarted = false;
                 StartCoroutine(music.PlayerWinFinished());
-                gameModeType.isPaused.SetActive(false);
-                gameModeType.goToStartMenu.SetActive(true);
-                gameModeType.allowPausing = false;
+                menu.isPaused.SetActive(false);
+                menu.goToStartMenu.SetActive(true);
+                menu.allowPausing = false;
                 escapeMenu = false;
             } 
         }
