@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class Startup : MonoBehaviour
 {
-    private bool xStartup = true;
+    private bool startupRunning = true;
     public bool isDone;
     private Color color;
     private float startupTime = 8f;
@@ -22,7 +22,7 @@ public class Startup : MonoBehaviour
 
     [Range(0f, 1f)]
     private float fadeToWhiteAmount = 1f;
-    private float fadingSpeed = 0.025f;
+    private float fadeStepDelay = 0.025f;
 
 
     private void Start()
@@ -55,8 +55,8 @@ public class Startup : MonoBehaviour
         // The fade takes at least 21 steps × 0.025 s, about 0.53 s, so it normally finishes before
         // 0.63 s.
         yield return new WaitForSeconds(0.63f);
-        xStartup = false;
-        // Destroying the slider also ends StartupSlider, which stops once xStartup is false.
+        startupRunning = false;
+        // Destroying the slider also ends StartupSlider, which stops once startupRunning is false.
         Destroy(startupSlider);
         startupBackground.SetActive(false);
         StartCoroutine(gameControl.ShowScore());
@@ -69,7 +69,7 @@ public class Startup : MonoBehaviour
     {
         Vector3 currentPos = startupSlider.transform.position;
         yield return new WaitForSeconds(2);
-        while (xStartup)
+        while (startupRunning)
         {
             currentPos.x = currentPos.x + 0.5f;
             startupSlider.transform.position = currentPos;
@@ -89,7 +89,7 @@ public class Startup : MonoBehaviour
             color.r = i;
             startupBackgroundRend.material.color = color;
             startupSliderRend.material.color = color;
-            yield return new WaitForSeconds(fadingSpeed);
+            yield return new WaitForSeconds(fadeStepDelay);
         }
         isDone = true;
         yield return null;
